@@ -165,7 +165,7 @@ public static class Program
     }
 
     /// <summary>
-    /// Prints what the screen shows: the active objects, with the text of each Text and the value of each Slider.
+    /// Prints what the screen shows: the active objects, with each Text's text, Slider's value and Image's sprite.
     /// </summary>
     static void Show()
     {
