@@ -142,7 +142,7 @@ public class TCS_MenuHandlerMainMenu : MonoBehaviour
         // vehicles array index.
         for (int a = 0; a < TCS_PlayerVehicles.Instance.vehicles.Length; a++)
         {
-            GameObject r = (GameObject)Instantiate(TCS_PlayerVehicles.Instance.vehicles[a].vehicle.gameObject, spawnTransform.position, spawnTransform.rotation);
+            GameObject r = Instantiate(TCS_PlayerVehicles.Instance.vehicles[a].vehicle.gameObject, spawnTransform.position, spawnTransform.rotation);
 
         	// Disables driving input on the showroom copies; objects with no receiver are ignored.
         	r.SendMessage("DisableController",SendMessageOptions.DontRequireReceiver);
