@@ -263,9 +263,9 @@ public class TCS_MenuHandlerMainMenu : MonoBehaviour
         PlayerPrefs.SetInt("SelectedVehicleIndex", vehicleIndex);
     }
 
-    public void SelectScene(string selectedLevelIndex)
+    public void SelectScene(string selectedSceneName)
     {
-        PlayerPrefs.SetString("SceneIndex", selectedLevelIndex);
+        PlayerPrefs.SetString("SceneIndex", selectedSceneName);
     }
 
 
