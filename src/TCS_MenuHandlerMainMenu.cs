@@ -142,12 +142,12 @@ public class TCS_MenuHandlerMainMenu : MonoBehaviour
         // vehicles array index.
         for (int a = 0; a < TCS_PlayerVehicles.Instance.vehicles.Length; a++)
         {
-            GameObject r = Instantiate(TCS_PlayerVehicles.Instance.vehicles[a].vehicle.gameObject, spawnTransform.position, spawnTransform.rotation);
+            GameObject spawnedVehicle = Instantiate(TCS_PlayerVehicles.Instance.vehicles[a].vehicle.gameObject, spawnTransform.position, spawnTransform.rotation);
 
         	// Disables driving input on the showroom copies; objects with no receiver are ignored.
-        	r.SendMessage("DisableController",SendMessageOptions.DontRequireReceiver);
-            r.SetActive(false);
-            spawnedPlayerVehicles.Add(r);
+        	spawnedVehicle.SendMessage("DisableController",SendMessageOptions.DontRequireReceiver);
+            spawnedVehicle.SetActive(false);
+            spawnedPlayerVehicles.Add(spawnedVehicle);
 
 
 
